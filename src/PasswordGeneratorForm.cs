@@ -885,7 +885,7 @@ public sealed class PasswordGeneratorForm : Form
         {
             entry[2] = GetPasswordTextBox().Text;
         }
-        q.ig.io().__nfcc01620b1a9c4425fd28505().Items.Add(entry);
+        q.ig.io().__nfcc01620b1a9c4425fd28505().Items.Add(new ListViewItem(entry));
         c.az = true;
         Close();
     }
