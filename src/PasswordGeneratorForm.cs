@@ -853,11 +853,11 @@ public sealed class PasswordGeneratorForm : Form
             if (Operators.CompareString(c.ar.ToUpper(), GetTitleTextBox().Text.ToUpper(), false) == 0)
             {
                 // In edit mode, a match updates c.bc[1] and c.bc[2] instead of adding a row. The
-                // list selection is used when one exists; otherwise the typed password is used.
+                // typed password is used when one exists; otherwise the list selection is used.
                 if (c.bd)
                 {
                     c.bc[1] = GetAccountTextBox().Text;
-                    if (GetResultList().SelectedIndex == -1)
+                    if (useTypedPassword)
                     {
                         c.bc[2] = GetPasswordTextBox().Text;
                         Close();
@@ -891,8 +891,8 @@ public sealed class PasswordGeneratorForm : Form
     }
 
     /// <summary>
-    /// Charset sizes here are fixed per set, with symbols counted as 12. The figure does not come
-    /// from characterPool.
+    /// Charset sizes here are fixed per set, with symbols counted as 13, the symbols that
+    /// GenerateButton_Click puts in characterPool. The figure does not come from characterPool.
     /// </summary>
     private void EntropyButton_Click(object sender, EventArgs e)
     {
@@ -928,7 +928,7 @@ public sealed class PasswordGeneratorForm : Form
         }
         if (GetSymbolsCheckBox().CheckState == CheckState.Checked)
         {
-            charsetSize = charsetSize + 12L;
+            charsetSize = charsetSize + 13L;
             descriptions[3] = m.ek(1635096464);
         }
         else
@@ -937,9 +937,15 @@ public sealed class PasswordGeneratorForm : Form
         }
         descriptions[4] = m.ek(1635096507) + charsetSize.ToString(m.ek(1635096557));
         descriptions[5] = m.ek(1635096561) + GetLengthTextBox().Text;
-        // Combinations are charsetSize raised to the length. For 74 and 10 this is about 4.9e18.
-        // Stored as float, large lengths such as 74^30 exceed float range and become infinity.
-        float combinations = (float)Math.Pow((double)charsetSize, (double)Conversions.ToInteger(GetLengthTextBox().Text));
+        // A non-numeric length stops the estimate, as it stops generation.
+        if (!Versioned.IsNumeric((object)GetLengthTextBox().Text))
+        {
+            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            return;
+        }
+        // Combinations are charsetSize raised to the length. For 75 and 10 this is about 5.6e18.
+        // Stored as double, so even 75^30 (about 1.8e56) stays finite.
+        double combinations = Math.Pow((double)charsetSize, (double)Conversions.ToInteger(GetLengthTextBox().Text));
         float secondRatio;
         // Both ratios divide the combination count by fixed constants. They only scale the number
         // for display.

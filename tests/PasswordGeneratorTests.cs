@@ -53,8 +53,14 @@ public class PasswordGeneratorTests
             }
         };
         timer.Start();
-        button.PerformClick();
-        timer.Dispose();
+        try
+        {
+            button.PerformClick();
+        }
+        finally
+        {
+            timer.Dispose();
+        }
         error?.Throw();
         return top;
     }
@@ -182,6 +188,8 @@ public class PasswordGeneratorTests
             Assert.False(d.GetEntropyButton().Enabled);
             d.GetGenerateButton().PerformClick();
             Assert.True(d.GetEntropyButton().Enabled);
+            d.GetLengthTextBox().Text = "ten";
+            Assert.NotNull(Click(d.GetEntropyButton()));
         });
     }
 
@@ -222,7 +230,7 @@ public class PasswordGeneratorTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void EditWritesTheNewAccountAndPasswordIntoTheRow(bool pickGenerated)
+    public void EditWritesTheNewAccountAndPasswordIntoTheRow(bool typeOne)
     {
         AddRow("Mail", "old@example.org", "old").Selected = true;
         string expected = "typed";
@@ -230,14 +238,14 @@ public class PasswordGeneratorTests
         {
             Assert.Equal(new[] { "Mail", "old@example.org", "old" }, new[] { d.GetTitleTextBox().Text, d.GetAccountTextBox().Text, d.GetPasswordTextBox().Text });
             Assert.False(d.GetTitleTextBox().Enabled);
-            if (pickGenerated)
+            d.GetGenerateButton().PerformClick();
+            d.GetResultList().SelectedIndex = 1;
+            if (!typeOne)
             {
-                d.GetGenerateButton().PerformClick();
-                d.GetResultList().SelectedIndex = 1;
                 expected = (string)d.GetResultList().SelectedItem;
             }
             d.GetAccountTextBox().Text = "new@example.org";
-            d.GetPasswordTextBox().Text = "typed";
+            d.GetPasswordTextBox().Text = typeOne ? "typed" : "";
             d.GetSaveButton().PerformClick();
         });
         Assert.Equal(new[] { new[] { "Mail", "new@example.org", expected } }, Rows());
