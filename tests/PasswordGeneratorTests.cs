@@ -240,12 +240,15 @@ public class PasswordGeneratorTests
             Assert.False(d.GetTitleTextBox().Enabled);
             d.GetGenerateButton().PerformClick();
             d.GetResultList().SelectedIndex = 1;
-            if (!typeOne)
+            d.GetAccountTextBox().Text = "new@example.org";
+            if (typeOne)
+            {
+                d.GetPasswordTextBox().Text = "typed";
+            }
+            else
             {
                 expected = (string)d.GetResultList().SelectedItem;
             }
-            d.GetAccountTextBox().Text = "new@example.org";
-            d.GetPasswordTextBox().Text = typeOne ? "typed" : "";
             d.GetSaveButton().PerformClick();
         });
         Assert.Equal(new[] { new[] { "Mail", "new@example.org", expected } }, Rows());
