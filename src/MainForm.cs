@@ -39,7 +39,7 @@ public sealed class MainForm : Form
         Text = "Passwords";
     }
 
-    internal ListView __nfcc01620b1a9c4425fd28505()
+    internal ListView GetEntryList()
     {
         return entryList;
     }

@@ -22,7 +22,7 @@ public class PasswordGeneratorTests
     public PasswordGeneratorTests()
     {
         main.Show();
-        main.__nfcc01620b1a9c4425fd28505().Items.Clear();
+        main.GetEntryList().Items.Clear();
     }
 
     /// <summary>
@@ -73,12 +73,12 @@ public class PasswordGeneratorTests
 
     private ListViewItem AddRow(string title, string account, string password)
     {
-        return main.__nfcc01620b1a9c4425fd28505().Items.Add(new ListViewItem(new[] { title, account, password }));
+        return main.GetEntryList().Items.Add(new ListViewItem(new[] { title, account, password }));
     }
 
     private string[][] Rows()
     {
-        return main.__nfcc01620b1a9c4425fd28505().Items.Cast<ListViewItem>()
+        return main.GetEntryList().Items.Cast<ListViewItem>()
             .Select(row => new[] { row.SubItems[0].Text, row.SubItems[1].Text, row.SubItems[2].Text }).ToArray();
     }
 
