@@ -845,11 +845,11 @@ public sealed class PasswordGeneratorForm : Form
         GetAccountTextBox().Text = c.ax.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
         int first = 0;
         // Searches the main list's first column for the title, ignoring case.
-        int last = q.ig.io().GetEntryList().Items.Count - 1;
+        int last = Program.Instance.GetMainForm().GetEntryList().Items.Count - 1;
         c.ay = first;
         while (c.ay <= last)
         {
-            c.ar = q.ig.io().GetEntryList().Items[c.ay].SubItems[0].Text;
+            c.ar = Program.Instance.GetMainForm().GetEntryList().Items[c.ay].SubItems[0].Text;
             if (Operators.CompareString(c.ar.ToUpper(), GetTitleTextBox().Text.ToUpper(), false) == 0)
             {
                 // In edit mode, a match updates c.bc[1] and c.bc[2] instead of adding a row. The
@@ -885,7 +885,7 @@ public sealed class PasswordGeneratorForm : Form
         {
             entry[2] = GetPasswordTextBox().Text;
         }
-        q.ig.io().GetEntryList().Items.Add(new ListViewItem(entry));
+        Program.Instance.GetMainForm().GetEntryList().Items.Add(new ListViewItem(entry));
         c.az = true;
         Close();
     }

@@ -6,9 +6,9 @@ using System.Windows.Forms;
 using Xunit;
 
 /// <summary>
-/// Drives the program as it joins itself: the main window from q.ig.io() opens the real
-/// PasswordGeneratorForm modally. Captions and messages are the hidden strings' placeholders, so
-/// no test reads them.
+/// Drives the program as it joins itself: the main window from Program.Instance.GetMainForm()
+/// opens the real PasswordGeneratorForm modally. Captions and messages are the hidden strings'
+/// placeholders, so no test reads them.
 /// </summary>
 public class PasswordGeneratorTests
 {
@@ -17,7 +17,7 @@ public class PasswordGeneratorTests
     private const string Digits = "0123456789";
     private const string Symbols = "!#$%&()*+<=>?";
 
-    private readonly MainForm main = q.ig.io();
+    private readonly MainForm main = Program.Instance.GetMainForm();
 
     public PasswordGeneratorTests()
     {

@@ -2,14 +2,14 @@ using System;
 using System.Windows.Forms;
 
 /// <summary>
-/// The program's forms: q.ig.io() returns the one main window, made on first use.
+/// The program's forms: Instance.GetMainForm() returns the one main window, made on first use.
 /// </summary>
-internal sealed class q
+internal sealed class Program
 {
-    internal static readonly q ig = new q();
+    internal static readonly Program Instance = new Program();
     private MainForm mainForm;
 
-    internal MainForm io()
+    internal MainForm GetMainForm()
     {
         if (mainForm == null)
         {
@@ -21,6 +21,6 @@ internal sealed class q
     [STAThread]
     public static void Main()
     {
-        Application.Run(ig.io());
+        Application.Run(Instance.GetMainForm());
     }
 }
