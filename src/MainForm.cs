@@ -49,7 +49,7 @@ public sealed class MainForm : Form
     /// </summary>
     private void NewButton_Click(object sender, EventArgs e)
     {
-        c.bd = false;
+        SharedState.EditMode = false;
         using (PasswordGeneratorForm dialog = new PasswordGeneratorForm())
         {
             dialog.ShowDialog(this);
@@ -57,8 +57,8 @@ public sealed class MainForm : Form
     }
 
     /// <summary>
-    /// Hands the selected row to the dialog in c.bc and writes back its account and password,
-    /// unless the dialog was cancelled, which empties c.bc[0].
+    /// Hands the selected row to the dialog in SharedState.EditedEntry and writes back its account
+    /// and password, unless the dialog was cancelled, which empties SharedState.EditedEntry[0].
     /// </summary>
     private void EditButton_Click(object sender, EventArgs e)
     {
@@ -67,18 +67,18 @@ public sealed class MainForm : Form
             return;
         }
         ListViewItem row = entryList.SelectedItems[0];
-        c.bd = true;
-        c.bc[0] = row.SubItems[0].Text;
-        c.bc[1] = row.SubItems[1].Text;
-        c.bc[2] = row.SubItems[2].Text;
+        SharedState.EditMode = true;
+        SharedState.EditedEntry[0] = row.SubItems[0].Text;
+        SharedState.EditedEntry[1] = row.SubItems[1].Text;
+        SharedState.EditedEntry[2] = row.SubItems[2].Text;
         using (PasswordGeneratorForm dialog = new PasswordGeneratorForm())
         {
             dialog.ShowDialog(this);
         }
-        if (Operators.CompareString(c.bc[0], string.Empty, false) != 0)
+        if (Operators.CompareString(SharedState.EditedEntry[0], string.Empty, false) != 0)
         {
-            row.SubItems[1].Text = c.bc[1];
-            row.SubItems[2].Text = c.bc[2];
+            row.SubItems[1].Text = SharedState.EditedEntry[1];
+            row.SubItems[2].Text = SharedState.EditedEntry[2];
         }
     }
 }

@@ -560,14 +560,14 @@ public sealed class PasswordGeneratorForm : Form
         GetLengthTextBox().Text = Conversions.ToString(10);
         GetCountTextBox().Text = Conversions.ToString(10);
         GetEntropyButton().Enabled = false;
-        // When c.bd is set, the form edits an existing entry and takes its title, account and
-        // password from c.bc[0..2]. The title box is locked because SaveButton_Click finds the
-        // entry to update by that title.
-        if (c.bd)
+        // When SharedState.EditMode is set, the form edits an existing entry and takes its title,
+        // account and password from SharedState.EditedEntry[0..2]. The title box is locked because
+        // SaveButton_Click finds the entry to update by that title.
+        if (SharedState.EditMode)
         {
-            GetTitleTextBox().Text = c.bc[0];
-            GetAccountTextBox().Text = c.bc[1];
-            GetPasswordTextBox().Text = c.bc[2];
+            GetTitleTextBox().Text = SharedState.EditedEntry[0];
+            GetAccountTextBox().Text = SharedState.EditedEntry[1];
+            GetPasswordTextBox().Text = SharedState.EditedEntry[2];
             GetSaveButton().Text = m.ek(1635095776);
             Text = m.ek(1635095776);
             GetTitleTextBox().Enabled = false;
@@ -686,14 +686,14 @@ public sealed class PasswordGeneratorForm : Form
             // With no set checked, the pool is empty and generation stops with a message.
             if (characterPool.Length == 0)
             {
-                c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095802), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+                SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095802), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
                 return;
             }
         }
         catch (Exception ex)
         {
             ProjectData.SetProjectError(ex);
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095802), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095802), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
             ProjectData.ClearProjectError();
             return;
         }
@@ -701,7 +701,7 @@ public sealed class PasswordGeneratorForm : Form
         // A non-numeric value stops generation.
         if (!Versioned.IsNumeric((object)GetLengthTextBox().Text))
         {
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
             return;
         }
         // A length over 30 or under 1 is replaced in the text box and reported, but generation
@@ -709,16 +709,16 @@ public sealed class PasswordGeneratorForm : Form
         if (Conversions.ToInteger(GetLengthTextBox().Text) > 30)
         {
             GetLengthTextBox().Text = m.ek(1635095636);
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095643), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095643), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
         }
         if (Conversions.ToInteger(GetLengthTextBox().Text) < 1)
         {
             GetLengthTextBox().Text = m.ek(1635095942);
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095950), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095950), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
         }
         if (!Versioned.IsNumeric((object)GetCountTextBox().Text))
         {
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095978), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095978), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
             return;
         }
         // Count is clamped the same way: above 50 or below 1 the box is rewritten, and generation
@@ -726,24 +726,24 @@ public sealed class PasswordGeneratorForm : Form
         if (Conversions.ToInteger(GetCountTextBox().Text) > 50)
         {
             GetCountTextBox().Text = m.ek(1635096031);
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635096038), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635096038), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
         }
         if (Conversions.ToInteger(GetCountTextBox().Text) < 1)
         {
             GetCountTextBox().Text = m.ek(1635095942);
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095821), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095821), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
         }
         // The strength estimate becomes available only after a list has been produced.
         GetEntropyButton().Enabled = true;
         GetResultList().Items.Clear();
         int first = 0;
         int last = Conversions.ToInteger(GetCountTextBox().Text) - 1;
-        c.au = first;
-        while (c.au <= last)
+        SharedState.PasswordIndex = first;
+        while (SharedState.PasswordIndex <= last)
         {
             password = GeneratePassword(characterPool.Length);
             GetResultList().Items.Add((object)password);
-            c.au = c.au + 1;
+            SharedState.PasswordIndex = SharedState.PasswordIndex + 1;
         }
         // Selecting the first password fires ResultList_SelectedIndexChanged, which clears the
         // typed password box.
@@ -764,13 +764,13 @@ public sealed class PasswordGeneratorForm : Form
         string result = string.Empty;
         int first = 0;
         int last = Conversions.ToInteger(GetLengthTextBox().Text) - 1;
-        c.av = first;
-        while (c.av <= last)
+        SharedState.CharacterPosition = first;
+        while (SharedState.CharacterPosition <= last)
         {
             index = NextSecureIndex(poolLength);
             character = characterPool[index];
             result += character;
-            c.av = c.av + 1;
+            SharedState.CharacterPosition = SharedState.CharacterPosition + 1;
         }
         return result;
     }
@@ -801,11 +801,12 @@ public sealed class PasswordGeneratorForm : Form
     }
 
     /// <summary>
-    /// Empties c.bc[0] before closing. No entry is added and c.az stays untouched.
+    /// Empties SharedState.EditedEntry[0] before closing. No entry is added and
+    /// SharedState.EntryAdded stays untouched.
     /// </summary>
     private void CancelButton_Click(object sender, EventArgs e)
     {
-        c.bc[0] = string.Empty;
+        SharedState.EditedEntry[0] = string.Empty;
         Close();
     }
 
@@ -819,63 +820,64 @@ public sealed class PasswordGeneratorForm : Form
         bool useTypedPassword = false;
         if (Operators.CompareString(GetPasswordTextBox().Text, string.Empty, false) != 0)
         {
-            c.ax = GetPasswordTextBox().Text.Trim();
+            SharedState.TrimmedText = GetPasswordTextBox().Text.Trim();
             // Each saved field is trimmed, and every Chr(175) is removed from it before use.
-            GetPasswordTextBox().Text = c.ax.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
+            GetPasswordTextBox().Text = SharedState.TrimmedText.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
             useTypedPassword = true;
         }
         else if (GetResultList().SelectedIndex == -1)
         {
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095861), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095861), MsgBoxStyle.Question, (object)m.ek(1635092254)));
             return;
         }
         if (Operators.CompareString(GetTitleTextBox().Text, string.Empty, false) == 0)
         {
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095893), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095893), MsgBoxStyle.Question, (object)m.ek(1635092254)));
             return;
         }
-        c.ax = GetTitleTextBox().Text.Trim();
-        GetTitleTextBox().Text = c.ax.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
+        SharedState.TrimmedText = GetTitleTextBox().Text.Trim();
+        GetTitleTextBox().Text = SharedState.TrimmedText.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
         if (Operators.CompareString(GetAccountTextBox().Text, string.Empty, false) == 0)
         {
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095925), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095925), MsgBoxStyle.Question, (object)m.ek(1635092254)));
             return;
         }
-        c.ax = GetAccountTextBox().Text.Trim();
-        GetAccountTextBox().Text = c.ax.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
+        SharedState.TrimmedText = GetAccountTextBox().Text.Trim();
+        GetAccountTextBox().Text = SharedState.TrimmedText.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
         int first = 0;
         // Searches the main list's first column for the title, ignoring case.
         int last = Program.Instance.GetMainForm().GetEntryList().Items.Count - 1;
-        c.ay = first;
-        while (c.ay <= last)
+        SharedState.RowIndex = first;
+        while (SharedState.RowIndex <= last)
         {
-            c.ar = Program.Instance.GetMainForm().GetEntryList().Items[c.ay].SubItems[0].Text;
-            if (Operators.CompareString(c.ar.ToUpper(), GetTitleTextBox().Text.ToUpper(), false) == 0)
+            SharedState.RowTitle = Program.Instance.GetMainForm().GetEntryList().Items[SharedState.RowIndex].SubItems[0].Text;
+            if (Operators.CompareString(SharedState.RowTitle.ToUpper(), GetTitleTextBox().Text.ToUpper(), false) == 0)
             {
-                // In edit mode, a match updates c.bc[1] and c.bc[2] instead of adding a row. The
-                // typed password is used when one exists; otherwise the list selection is used.
-                if (c.bd)
+                // In edit mode, a match updates SharedState.EditedEntry[1] and [2] instead of adding a
+                // row. The typed password is used when one exists; otherwise the list selection is
+                // used.
+                if (SharedState.EditMode)
                 {
-                    c.bc[1] = GetAccountTextBox().Text;
+                    SharedState.EditedEntry[1] = GetAccountTextBox().Text;
                     if (useTypedPassword)
                     {
-                        c.bc[2] = GetPasswordTextBox().Text;
+                        SharedState.EditedEntry[2] = GetPasswordTextBox().Text;
                         Close();
                         return;
                     }
-                    c.bc[2] = Conversions.ToString(GetResultList().SelectedItem);
+                    SharedState.EditedEntry[2] = Conversions.ToString(GetResultList().SelectedItem);
                     Close();
                     return;
                 }
                 // Outside edit mode, a matching title is refused, so no two rows share a title
                 // apart from case.
-                c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635096213), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+                SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635096213), MsgBoxStyle.Question, (object)m.ek(1635092254)));
                 return;
             }
-            c.ay = c.ay + 1;
+            SharedState.RowIndex = SharedState.RowIndex + 1;
         }
-        // A new row is added only after the whole list has been searched without a match. c.az is
-        // set only on this path.
+        // A new row is added only after the whole list has been searched without a match.
+        // SharedState.EntryAdded is set only on this path.
         entry = new string[] { GetTitleTextBox().Text, GetAccountTextBox().Text, null };
         if (!useTypedPassword)
         {
@@ -886,7 +888,7 @@ public sealed class PasswordGeneratorForm : Form
             entry[2] = GetPasswordTextBox().Text;
         }
         Program.Instance.GetMainForm().GetEntryList().Items.Add(new ListViewItem(entry));
-        c.az = true;
+        SharedState.EntryAdded = true;
         Close();
     }
 
@@ -940,7 +942,7 @@ public sealed class PasswordGeneratorForm : Form
         // A non-numeric length stops the estimate, as it stops generation.
         if (!Versioned.IsNumeric((object)GetLengthTextBox().Text))
         {
-            c.ap = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
             return;
         }
         // Combinations are charsetSize raised to the length. For 75 and 10 this is about 5.6e18.
@@ -953,7 +955,7 @@ public sealed class PasswordGeneratorForm : Form
         secondRatio = (float)(combinations / 4.635e+18);
         descriptions[6] = m.ek(1635096349) + combinations.ToString();
         string[] messageParts = new string[] { m.ek(1635096385), descriptions[0], m.ek(1635093711), descriptions[1], m.ek(1635093711), descriptions[2], m.ek(1635093711), descriptions[3], m.ek(1635093711), descriptions[4], m.ek(1635093711), descriptions[5], m.ek(1635094659), charsetSize.ToString(), m.ek(1635094693), GetLengthTextBox().Text, m.ek(1635094699), descriptions[6], m.ek(1635094719), Conversions.ToString(firstRatio), m.ek(1635094575), Conversions.ToString(secondRatio), m.ek(1635094611) };
-        c.ap = Conversions.ToInteger(Interaction.MsgBox((object)string.Concat(messageParts), MsgBoxStyle.Question, (object)m.ek(1635094616)));
+        SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)string.Concat(messageParts), MsgBoxStyle.Question, (object)m.ek(1635094616)));
         // The button is disabled after one display and comes back after the next generation.
         GetEntropyButton().Enabled = false;
     }

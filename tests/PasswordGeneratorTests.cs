@@ -102,7 +102,7 @@ public class PasswordGeneratorTests
     [Fact]
     public void NewEntryDialogOpensWithItsDefaults()
     {
-        c.bc = new[] { "Mail", "me", "pw" };
+        SharedState.EditedEntry = new[] { "Mail", "me", "pw" };
         Open("New", d =>
         {
             Assert.All(new[] { d.GetLowercaseCheckBox(), d.GetUppercaseCheckBox(), d.GetDigitsCheckBox(), d.GetSymbolsCheckBox() },
@@ -268,7 +268,7 @@ public class PasswordGeneratorTests
             d.GetCancelButton().PerformClick();
             Assert.False(d.Visible);
         });
-        Assert.Equal("", c.bc[0]);
+        Assert.Equal("", SharedState.EditedEntry[0]);
         Assert.Equal(new[] { new[] { "Mail", "me", "pw" } }, Rows());
     }
 }
