@@ -597,7 +597,7 @@ public sealed class PasswordGeneratorForm : Form
         if (GetLowercaseCheckBox().CheckState == CheckState.Checked)
         {
             poolSize = 26;
-            characterPool = (string[])Utils.CopyArray((Array)characterPool, new string[poolSize + 1]);
+            characterPool = (string[])Utils.CopyArray(characterPool, new string[poolSize + 1]);
             charIndex = 0;
             do
             {
@@ -611,7 +611,7 @@ public sealed class PasswordGeneratorForm : Form
         if (GetUppercaseCheckBox().CheckState == CheckState.Checked)
         {
             poolSize = poolSize + 26;
-            characterPool = (string[])Utils.CopyArray((Array)characterPool, new string[poolSize + 1]);
+            characterPool = (string[])Utils.CopyArray(characterPool, new string[poolSize + 1]);
             charIndex = 0;
             do
             {
@@ -623,7 +623,7 @@ public sealed class PasswordGeneratorForm : Form
         if (GetDigitsCheckBox().CheckState == CheckState.Checked)
         {
             poolSize = poolSize + 10;
-            characterPool = (string[])Utils.CopyArray((Array)characterPool, new string[poolSize + 1]);
+            characterPool = (string[])Utils.CopyArray(characterPool, new string[poolSize + 1]);
             charIndex = 0;
             do
             {
@@ -641,7 +641,7 @@ public sealed class PasswordGeneratorForm : Form
         {
             poolSize = poolSize + 8;
             symbolOffset = 0;
-            characterPool = (string[])Utils.CopyArray((Array)characterPool, new string[poolSize + 1]);
+            characterPool = (string[])Utils.CopyArray(characterPool, new string[poolSize + 1]);
             charIndex = 0;
             do
             {
@@ -666,7 +666,7 @@ public sealed class PasswordGeneratorForm : Form
         if (GetSymbolsCheckBox().CheckState == CheckState.Checked)
         {
             poolSize = poolSize + 4;
-            characterPool = (string[])Utils.CopyArray((Array)characterPool, new string[poolSize + 1]);
+            characterPool = (string[])Utils.CopyArray(characterPool, new string[poolSize + 1]);
             charIndex = 0;
             do
             {
@@ -686,22 +686,22 @@ public sealed class PasswordGeneratorForm : Form
             // With no set checked, the pool is empty and generation stops with a message.
             if (characterPool.Length == 0)
             {
-                SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095802), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+                SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095802), MsgBoxStyle.Critical, m.ek(1635092254)));
                 return;
             }
         }
         catch (Exception ex)
         {
             ProjectData.SetProjectError(ex);
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095802), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095802), MsgBoxStyle.Critical, m.ek(1635092254)));
             ProjectData.ClearProjectError();
             return;
         }
         // Length and count must be numeric before Conversions.ToInteger is applied to them below.
         // A non-numeric value stops generation.
-        if (!Versioned.IsNumeric((object)GetLengthTextBox().Text))
+        if (!Versioned.IsNumeric(GetLengthTextBox().Text))
         {
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095595), MsgBoxStyle.Critical, m.ek(1635092254)));
             return;
         }
         // A length over 30 or under 1 is replaced in the text box and reported, but generation
@@ -709,16 +709,16 @@ public sealed class PasswordGeneratorForm : Form
         if (Conversions.ToInteger(GetLengthTextBox().Text) > 30)
         {
             GetLengthTextBox().Text = m.ek(1635095636);
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095643), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095643), MsgBoxStyle.Critical, m.ek(1635092254)));
         }
         if (Conversions.ToInteger(GetLengthTextBox().Text) < 1)
         {
             GetLengthTextBox().Text = m.ek(1635095942);
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095950), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095950), MsgBoxStyle.Critical, m.ek(1635092254)));
         }
-        if (!Versioned.IsNumeric((object)GetCountTextBox().Text))
+        if (!Versioned.IsNumeric(GetCountTextBox().Text))
         {
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095978), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095978), MsgBoxStyle.Critical, m.ek(1635092254)));
             return;
         }
         // Count is clamped the same way: above 50 or below 1 the box is rewritten, and generation
@@ -726,12 +726,12 @@ public sealed class PasswordGeneratorForm : Form
         if (Conversions.ToInteger(GetCountTextBox().Text) > 50)
         {
             GetCountTextBox().Text = m.ek(1635096031);
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635096038), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635096038), MsgBoxStyle.Critical, m.ek(1635092254)));
         }
         if (Conversions.ToInteger(GetCountTextBox().Text) < 1)
         {
             GetCountTextBox().Text = m.ek(1635095942);
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095821), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095821), MsgBoxStyle.Critical, m.ek(1635092254)));
         }
         // The strength estimate becomes available only after a list has been produced.
         GetEntropyButton().Enabled = true;
@@ -742,7 +742,7 @@ public sealed class PasswordGeneratorForm : Form
         while (SharedState.PasswordIndex <= last)
         {
             password = GeneratePassword(characterPool.Length);
-            GetResultList().Items.Add((object)password);
+            GetResultList().Items.Add(password);
             SharedState.PasswordIndex = SharedState.PasswordIndex + 1;
         }
         // Selecting the first password fires ResultList_SelectedIndexChanged, which clears the
@@ -827,19 +827,19 @@ public sealed class PasswordGeneratorForm : Form
         }
         else if (GetResultList().SelectedIndex == -1)
         {
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095861), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095861), MsgBoxStyle.Question, m.ek(1635092254)));
             return;
         }
         if (Operators.CompareString(GetTitleTextBox().Text, string.Empty, false) == 0)
         {
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095893), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095893), MsgBoxStyle.Question, m.ek(1635092254)));
             return;
         }
         SharedState.TrimmedText = GetTitleTextBox().Text.Trim();
         GetTitleTextBox().Text = SharedState.TrimmedText.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
         if (Operators.CompareString(GetAccountTextBox().Text, string.Empty, false) == 0)
         {
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095925), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095925), MsgBoxStyle.Question, m.ek(1635092254)));
             return;
         }
         SharedState.TrimmedText = GetAccountTextBox().Text.Trim();
@@ -871,7 +871,7 @@ public sealed class PasswordGeneratorForm : Form
                 }
                 // Outside edit mode, a matching title is refused, so no two rows share a title
                 // apart from case.
-                SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635096213), MsgBoxStyle.Question, (object)m.ek(1635092254)));
+                SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635096213), MsgBoxStyle.Question, m.ek(1635092254)));
                 return;
             }
             SharedState.RowIndex = SharedState.RowIndex + 1;
@@ -940,14 +940,14 @@ public sealed class PasswordGeneratorForm : Form
         descriptions[4] = m.ek(1635096507) + charsetSize.ToString(m.ek(1635096557));
         descriptions[5] = m.ek(1635096561) + GetLengthTextBox().Text;
         // A non-numeric length stops the estimate, as it stops generation.
-        if (!Versioned.IsNumeric((object)GetLengthTextBox().Text))
+        if (!Versioned.IsNumeric(GetLengthTextBox().Text))
         {
-            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)m.ek(1635095595), MsgBoxStyle.Critical, (object)m.ek(1635092254)));
+            SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(m.ek(1635095595), MsgBoxStyle.Critical, m.ek(1635092254)));
             return;
         }
         // Combinations are charsetSize raised to the length. For 75 and 10 this is about 5.6e18.
         // Stored as double, so even 75^30 (about 1.8e56) stays finite.
-        double combinations = Math.Pow((double)charsetSize, (double)Conversions.ToInteger(GetLengthTextBox().Text));
+        double combinations = Math.Pow(charsetSize, Conversions.ToInteger(GetLengthTextBox().Text));
         float secondRatio;
         // Both ratios divide the combination count by fixed constants. They only scale the number
         // for display.
@@ -955,7 +955,7 @@ public sealed class PasswordGeneratorForm : Form
         secondRatio = (float)(combinations / 4.635e+18);
         descriptions[6] = m.ek(1635096349) + combinations.ToString();
         string[] messageParts = new string[] { m.ek(1635096385), descriptions[0], m.ek(1635093711), descriptions[1], m.ek(1635093711), descriptions[2], m.ek(1635093711), descriptions[3], m.ek(1635093711), descriptions[4], m.ek(1635093711), descriptions[5], m.ek(1635094659), charsetSize.ToString(), m.ek(1635094693), GetLengthTextBox().Text, m.ek(1635094699), descriptions[6], m.ek(1635094719), Conversions.ToString(firstRatio), m.ek(1635094575), Conversions.ToString(secondRatio), m.ek(1635094611) };
-        SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox((object)string.Concat(messageParts), MsgBoxStyle.Question, (object)m.ek(1635094616)));
+        SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(string.Concat(messageParts), MsgBoxStyle.Question, m.ek(1635094616)));
         // The button is disabled after one display and comes back after the next generation.
         GetEntropyButton().Enabled = false;
     }
