@@ -632,15 +632,13 @@ public sealed class PasswordGeneratorForm : Form
             }
             while (charIndex <= 9);
         }
-        string password;
-        int symbolOffset;
         // Walks codes 33..43 and skips the steps at charIndex 1 and 6. symbolOffset grows by one
         // at each skip, so the writes stay contiguous from index poolSize - 8 up to poolSize. This
         // also fills the spare slot left by the earlier sets.
         if (GetSymbolsCheckBox().CheckState == CheckState.Checked)
         {
             poolSize = poolSize + 8;
-            symbolOffset = 0;
+            int symbolOffset = 0;
             characterPool = (string[])Utils.CopyArray(characterPool, new string[poolSize + 1]);
             charIndex = 0;
             do
@@ -736,13 +734,11 @@ public sealed class PasswordGeneratorForm : Form
         // The strength estimate becomes available only after a list has been produced.
         GetEntropyButton().Enabled = true;
         GetResultList().Items.Clear();
-        int first = 0;
         int last = Conversions.ToInteger(GetCountTextBox().Text) - 1;
-        SharedState.PasswordIndex = first;
+        SharedState.PasswordIndex = 0;
         while (SharedState.PasswordIndex <= last)
         {
-            password = GeneratePassword(characterPool.Length);
-            GetResultList().Items.Add(password);
+            GetResultList().Items.Add(GeneratePassword(characterPool.Length));
             SharedState.PasswordIndex = SharedState.PasswordIndex + 1;
         }
         // Selecting the first password fires ResultList_SelectedIndexChanged, which clears the
@@ -759,17 +755,12 @@ public sealed class PasswordGeneratorForm : Form
     /// </summary>
     private string GeneratePassword(int poolLength)
     {
-        int index;
-        string character = string.Empty;
         string result = string.Empty;
-        int first = 0;
         int last = Conversions.ToInteger(GetLengthTextBox().Text) - 1;
-        SharedState.CharacterPosition = first;
+        SharedState.CharacterPosition = 0;
         while (SharedState.CharacterPosition <= last)
         {
-            index = NextSecureIndex(poolLength);
-            character = characterPool[index];
-            result += character;
+            result += characterPool[NextSecureIndex(poolLength)];
             SharedState.CharacterPosition = SharedState.CharacterPosition + 1;
         }
         return result;
@@ -816,7 +807,6 @@ public sealed class PasswordGeneratorForm : Form
     /// </summary>
     private void SaveButton_Click(object sender, EventArgs e)
     {
-        string[] entry;
         bool useTypedPassword = false;
         if (Operators.CompareString(GetPasswordTextBox().Text, string.Empty, false) != 0)
         {
@@ -844,10 +834,9 @@ public sealed class PasswordGeneratorForm : Form
         }
         SharedState.TrimmedText = GetAccountTextBox().Text.Trim();
         GetAccountTextBox().Text = SharedState.TrimmedText.Replace(Conversions.ToString(Strings.Chr(175)), string.Empty);
-        int first = 0;
         // Searches the main list's first column for the title, ignoring case.
         int last = Program.Instance.GetMainForm().GetEntryList().Items.Count - 1;
-        SharedState.RowIndex = first;
+        SharedState.RowIndex = 0;
         while (SharedState.RowIndex <= last)
         {
             SharedState.RowTitle = Program.Instance.GetMainForm().GetEntryList().Items[SharedState.RowIndex].SubItems[0].Text;
@@ -878,7 +867,7 @@ public sealed class PasswordGeneratorForm : Form
         }
         // A new row is added only after the whole list has been searched without a match.
         // SharedState.EntryAdded is set only on this path.
-        entry = new string[] { GetTitleTextBox().Text, GetAccountTextBox().Text, null };
+        string[] entry = new string[] { GetTitleTextBox().Text, GetAccountTextBox().Text, null };
         if (!useTypedPassword)
         {
             entry[2] = Conversions.ToString(GetResultList().SelectedItem);
@@ -898,9 +887,8 @@ public sealed class PasswordGeneratorForm : Form
     /// </summary>
     private void EntropyButton_Click(object sender, EventArgs e)
     {
-        string[] descriptions;
         long charsetSize = 0L;
-        descriptions = new string[11];
+        string[] descriptions = new string[11];
         if (GetLowercaseCheckBox().CheckState == CheckState.Checked)
         {
             charsetSize = charsetSize + 26L;
@@ -948,11 +936,10 @@ public sealed class PasswordGeneratorForm : Form
         // Combinations are charsetSize raised to the length. For 75 and 10 this is about 5.6e18.
         // Stored as double, so even 75^30 (about 1.8e56) stays finite.
         double combinations = Math.Pow(charsetSize, Conversions.ToInteger(GetLengthTextBox().Text));
-        float secondRatio;
         // Both ratios divide the combination count by fixed constants. They only scale the number
         // for display.
         float firstRatio = (float)(combinations / 4.54e+24);
-        secondRatio = (float)(combinations / 4.635e+18);
+        float secondRatio = (float)(combinations / 4.635e+18);
         descriptions[6] = m.ek(1635096349) + combinations.ToString();
         string[] messageParts = new string[] { m.ek(1635096385), descriptions[0], m.ek(1635093711), descriptions[1], m.ek(1635093711), descriptions[2], m.ek(1635093711), descriptions[3], m.ek(1635093711), descriptions[4], m.ek(1635093711), descriptions[5], m.ek(1635094659), charsetSize.ToString(), m.ek(1635094693), GetLengthTextBox().Text, m.ek(1635094699), descriptions[6], m.ek(1635094719), Conversions.ToString(firstRatio), m.ek(1635094575), Conversions.ToString(secondRatio), m.ek(1635094611) };
         SharedState.MessageResult = Conversions.ToInteger(Interaction.MsgBox(string.Concat(messageParts), MsgBoxStyle.Question, m.ek(1635094616)));
@@ -969,7 +956,6 @@ public sealed class PasswordGeneratorForm : Form
         if (GetResultList().SelectedIndex != -1)
         {
             GetPasswordTextBox().Text = string.Empty;
-            return;
         }
     }
 }
