@@ -778,8 +778,8 @@ public sealed class PasswordGeneratorForm : Form
         }
         byte[] buffer = new byte[4];
         // Rejects raw values at or above the largest multiple of upperBound, so the modulo below
-        // has no bias. For upperBound 74, uint.MaxValue % 74 is 73, limit is 4294967222, and the
-        // 74 values from there up to uint.MaxValue are drawn again.
+        // has no bias. For upperBound 75, the pool with all four sets, uint.MaxValue % 75 is 45,
+        // limit is 4294967250, and the 46 values from there up to uint.MaxValue are drawn again.
         uint limit = uint.MaxValue - (uint.MaxValue % (uint)upperBound);
         uint value;
         do
